@@ -1,0 +1,54 @@
+using System.IO;
+using System.Xml;
+using iTextSharp.text;
+using iTextSharp.text.pdf;
+using LR.Tools;
+using LR.Tools.Printing;
+using System.Diagnostics;
+
+namespace Xml2Pdf
+{
+    /// <summary>
+    /// Subclasses fill XmlFile and MyParameters, then call CreateDocument, add content, close the
+    /// document and call ShowPdf.
+    /// </summary>
+    public abstract class Generator
+    {
+        protected string XmlFile;
+        protected string ImagesDir;
+        protected DocumentParameters MyParameters = new DocumentParameters();
+        public abstract void CreatePdf(string pdfname);
+
+        protected Document CreateDocument(string fname, XmlDocument doc)
+        {
+            Document pdf = new Document(MyParameters.PageArea,
+                    MyParameters.PrintPageMarginLeft, MyParameters.PrintPageMarginRight,
+                    MyParameters.PrintPageMarginTop, MyParameters.PrintPageMarginBottom);
+            // The blank phrases only reserve header and footer space; the visible texts come from
+            // MyParameters through the page event.
+            HeaderFooter hf = new HeaderFooter(new Phrase("  "), new Phrase("  "));
+            pdf.Header = hf;
+            pdf.Footer = hf;
+
+            PdfWriter writer = PdfWriter.GetInstance(pdf, new FileStream(fname, FileMode.Create));
+            writer.PageEvent = new LR.Tools.Printing.PdfPageEventWatchdog(MyParameters);
+            // The page event reads the writer back from MyParameters, so this must be set before
+            // Open.
+            MyParameters.Writer = writer;
+
+            pdf.Open();
+            return pdf;
+        }
+
+        protected void ShowPdf(string fname)
+        {
+            // Opens the file with whatever the shell associates with its extension.
+            Process.Start(fname);
+        }
+
+        protected string GetText(XmlNode line)
+        {
+            return line.InnerText;
+        }
+    }
+}
