@@ -37,7 +37,7 @@ namespace Xml2Pdf
 
             BaseFont f_helvetica = BaseFont.CreateFont("Helvetica", "Cp1252", false);
             Font font = new Font(f_helvetica, 10f, Font.NORMAL);
-            Font collis = new Font(f_helvetica, 10f, Font.BOLD, new Color(0, 0, 128));
+            Font collis = new Font(f_helvetica, 10f, Font.BOLD, new BaseColor(0, 0, 128));
 
             bool firstime = true;
             foreach (XmlNode b in doc.SelectNodes("library/collection"))
@@ -60,7 +60,7 @@ namespace Xml2Pdf
                     // Two cells per row, so titles fill the rows left to right and a collection
                     // with an odd count leaves the last row half empty.
                     Table tab = new Table(2);
-                    tab.WidthPercentage = 100;
+                    tab.Width = 100;
                     tab.Padding = 0;
                     tab.Spacing = 0;
                     tab.BorderWidth = 0;
@@ -70,8 +70,6 @@ namespace Xml2Pdf
                     tab.DefaultHorizontalAlignment = iTextSharp.text.Element.ALIGN_LEFT;
                     tab.Border = iTextSharp.text.Rectangle.NO_BORDER;
                     tab.Offset = 0;
-                    tab.SpaceBetweenCells = 0;
-                    tab.SpaceInsideCell = 0;
                     tab.TableFitsPage = false;
                     tab.CellsFitPage = false;
 

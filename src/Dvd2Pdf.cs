@@ -9,12 +9,7 @@ using System.Xml.Xsl;
 using iTextSharp.text;
 using iTextSharp.text.pdf;
 
-using LR.Country.France;
-using LR.Dates;
-using LR.Finance.BoamP;
-using LR.Math;
 using LR.Mathematics.NumberTheory;
-using LR.Reflection;
 using LR.Shared;
 using LR.Strings;
 using LR.Tools.Printing;
@@ -88,7 +83,7 @@ namespace Xml2Pdf
             foreach (string s in titles)
                 {
                 px = new Phrase ();
-                px.Add (Chunk.NEWLINE);
+                px.Add (Chunk.Newline);
                 px.Add (new Chunk (s, fLine));
 
                 pdf.Add (px);
@@ -110,7 +105,7 @@ namespace Xml2Pdf
             BaseFont bfHelvetica = BaseFont.CreateFont ("Helvetica", BaseFont.CP1252, false);
 
             Font fLangs = new Font (bfHelvetica, 10, Font.NORMAL);
-            Font fTitle = new Font (bfHelvetica, 10, Font.BOLD, new Color (0x00, 0x00, 0x80));
+            Font fTitle = new Font (bfHelvetica, 10, Font.BOLD, new BaseColor (0x00, 0x00, 0x80));
 
             AddGroupHeader (pdf, doc, group);
 
@@ -130,13 +125,13 @@ namespace Xml2Pdf
             pdf.NewPage ();
 
             BaseFont bfHelvetica = BaseFont.CreateFont ("Helvetica", BaseFont.CP1252, false);
-            Font     fGroup      = new Font (bfHelvetica, 16, Font.BOLD, new Color (0x00, 0x00, 0x40));
+            Font     fGroup      = new Font (bfHelvetica, 16, Font.BOLD, new BaseColor (0x00, 0x00, 0x40));
 
             // A one-column table is used only to draw the group name with a right and bottom rule,
             // right-aligned.
             Table    table = new Table (1);
 
-            table.WidthPercentage = 100;
+            table.Width = 100;
             table.AutoFillEmptyCells = true;
             table.Padding = 0;
             table.Spacing = 0;
@@ -147,14 +142,12 @@ namespace Xml2Pdf
             table.DefaultHorizontalAlignment = Element.ALIGN_RIGHT;
             table.Border = 0;
             table.Offset = 0;
-            table.SpaceBetweenCells = 0;
-            table.SpaceInsideCell = 0;
             table.TableFitsPage = true;
             table.CellsFitPage = true;
 
             Phrase  px = new Phrase ();
 
-            px.Add (Chunk.NEWLINE);
+            px.Add (Chunk.Newline);
             pdf.Add (px);
 
             Cell cell = new Cell ();
@@ -162,7 +155,7 @@ namespace Xml2Pdf
             px = new Phrase ();
             px.Add (new Chunk (group, fGroup));
             px.Add (new Chunk (" ", fGroup));
-            px.Add (Chunk.NEWLINE);
+            px.Add (Chunk.Newline);
             px.Add (new Chunk (" "));
 
             cell.Add (px);
@@ -176,7 +169,7 @@ namespace Xml2Pdf
             pdf.Add (table);
 
             px = new Phrase ();
-            px.Add (Chunk.NEWLINE);
+            px.Add (Chunk.Newline);
             pdf.Add (px);
             }
 
@@ -185,7 +178,7 @@ namespace Xml2Pdf
             BaseFont bfHelvetica = BaseFont.CreateFont ("Helvetica", BaseFont.CP1252, false);
 
             Font fLangs = new Font (bfHelvetica, 10, Font.NORMAL);
-            Font fTitle = new Font (bfHelvetica, 10, Font.BOLD, new Color (0x00, 0x00, 0x80));
+            Font fTitle = new Font (bfHelvetica, 10, Font.BOLD, new BaseColor (0x00, 0x00, 0x80));
 
             string   title = XmlLib.GetAttr (dvd, "title");
             string   image = XmlLib.GetAttr (dvd, "image");
@@ -200,7 +193,7 @@ namespace Xml2Pdf
             Cell cell = new Cell ();
             Phrase px = new Phrase ();
             px.Add (new Chunk (title, fTitle));
-            px.Add (Chunk.NEWLINE);
+            px.Add (Chunk.Newline);
             px.Add (new Chunk (langs, fLangs));
             cell.Add (px);
             table.AddCell (cell);
@@ -215,9 +208,9 @@ namespace Xml2Pdf
                     {
                     pdf.NewPage ();
                     px = new Phrase ();
-                    px.Add (Chunk.NEWLINE);
-                    px.Add (" ");
-                    px.Add (Chunk.NEWLINE);
+                    px.Add (Chunk.Newline);
+                    px.Add (new Chunk (" "));
+                    px.Add (Chunk.Newline);
                     pdf.Add (px);
                     }
 
@@ -228,7 +221,7 @@ namespace Xml2Pdf
             {
             Table table = new Table (2);
 
-            table.WidthPercentage = 100;
+            table.Width = 100;
 
             // Column widths are whole percentages of the printable width; with a 17 cm width, 2.7
             // cm gives 15 and 84, and truncation leaves the sum under 100.
@@ -245,15 +238,13 @@ namespace Xml2Pdf
             table.Spacing = 0;
             table.BorderWidth = 0;
             table.Border = 0;
-            table.BorderColor = Color.WHITE;
+            table.BorderColor = BaseColor.White;
             table.Cellpadding = 0;
             table.Cellspacing = 0;
             table.DefaultHorizontalAlignment = Element.ALIGN_LEFT;
             table.DefaultCellBorderWidth = 0;
             table.DefaultCellBorder = 0;
             table.Offset = 0;
-            table.SpaceBetweenCells = 0;
-            table.SpaceInsideCell = 0;
             table.TableFitsPage = true;
             table.CellsFitPage = true;
 
@@ -295,9 +286,9 @@ namespace Xml2Pdf
             cell.Add (image);
 
             Phrase  px = new Phrase ();
-            px.Add (Chunk.NEWLINE);
-            px.Add (" ");
-            px.Add (Chunk.NEWLINE);
+            px.Add (Chunk.Newline);
+            px.Add (new Chunk (" "));
+            px.Add (Chunk.Newline);
             cell.Add (px);
             table.AddCell (cell);
             }

@@ -8,12 +8,7 @@ using System.Xml.Xsl;
 using iTextSharp.text;
 using iTextSharp.text.pdf;
 
-using LR.Country.France;
-using LR.Dates;
-using LR.Finance.BoamP;
-using LR.Math;
 using LR.Mathematics.NumberTheory;
-using LR.Reflection;
 using LR.Shared;
 using LR.Strings;
 using LR.Tools.Printing;
@@ -88,8 +83,8 @@ namespace Xml2Pdf
             BaseFont bfHelvetica = BaseFont.CreateFont ("Helvetica", BaseFont.CP1252, false);
 
             Font fFable = new Font (bfHelvetica, 12, Font.NORMAL);
-            Font fTitre = new Font (bfHelvetica, 14, Font.BOLD, new Color (0x00, 0x00, 0x80));
-            Font fRef   = new Font (bfHelvetica, 10, Font.ITALIC, new Color (0x00, 0x00, 0x00));
+            Font fTitre = new Font (bfHelvetica, 14, Font.BOLD, new BaseColor (0x00, 0x00, 0x80));
+            Font fRef   = new Font (bfHelvetica, 10, Font.ITALIC, new BaseColor (0x00, 0x00, 0x00));
 
             string   dir = Path.GetDirectoryName (XmlFile);
             XmlDocument doc = XmlLib.LoadFile (XmlFile);
