@@ -42,8 +42,12 @@ namespace Xml2Pdf
 
         protected void ShowPdf(string fname)
         {
-            // Opens the file with whatever the shell associates with its extension.
-            Process.Start(fname);
+            // Opens the file with whatever the desktop associates with its extension: through
+            // xdg-open on Unix, through the shell elsewhere.
+            if (System.Environment.OSVersion.Platform == System.PlatformID.Unix)
+                Process.Start("xdg-open", "\"" + fname + "\"");
+            else
+                Process.Start(fname);
         }
 
         protected string GetText(XmlNode line)
