@@ -70,8 +70,10 @@ namespace Xml2Pdf
 
             PdfWriter writer = PdfWriter.GetInstance (pdf, new FileStream (fname, FileMode.Create));
 
-            // The page event is attached before Open so that the first page already gets it.
+            // The page event reads the writer back from the parameters; both are set before Open
+            // so that the first page already gets it.
             writer.PageEvent = new PdfPageEventWatchdog (MyParameters);
+            MyParameters.Writer = writer;
             pdf.Open ();
             return pdf;
             }

@@ -67,8 +67,8 @@ namespace LR.Tools.Printing
             float top    = parameters.PageArea.Height - parameters.MarginTop / 2;
             float bottom = parameters.MarginBottom / 2;
 
-            // The writer handed in here is used, since not every caller sets parameters.Writer.
-            PdfContentByte cb = writer.DirectContent;
+            // The writer is read back from the parameters, which each caller sets before Open.
+            PdfContentByte cb = ((PdfWriter) parameters.Writer).DirectContent;
 
             Show (cb, Element.ALIGN_LEFT, parameters.TextHeaderLeft, font, parameters.PrintPageLeft, top);
             Show (cb, Element.ALIGN_CENTER, parameters.TextHeaderCenter, font, parameters.PageArea.Width / 2, top);
