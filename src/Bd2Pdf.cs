@@ -27,6 +27,7 @@ namespace Xml2Pdf
             Document pdf = CreateDocument(pdfname, xml);
             AddEntries(pdf, xml);
             pdf.Close();
+            PdfStream.Close();
             ShowPdf(pdfname);
         }
 

@@ -48,6 +48,7 @@ namespace Xml2Pdf
             iTextSharp.text.Document pdf = CreateDocument (pdfname, doc);
             AddData (pdf, doc);
             pdf.Close ();
+            PdfStream.Close ();
             ShowPdf (pdfname);
             }
 

@@ -43,8 +43,15 @@ namespace Xml2Pdf
             // the page area and print margins from them.
             CreateParameters ();
             iTextSharp.text.Document pdf = CreateDocument (pdfname);
-            AddFables (pdf);
-            pdf.Close ();
+            try
+                {
+                AddFables (pdf);
+                pdf.Close ();
+                }
+            finally
+                {
+                PdfStream.Close ();
+                }
             ShowPdf (pdfname);
             }
 
@@ -68,7 +75,8 @@ namespace Xml2Pdf
             pdf.Header = pagefooter;
             pdf.Footer = pagefooter;
 
-            PdfWriter writer = PdfWriter.GetInstance (pdf, new FileStream (fname, FileMode.Create));
+            PdfStream = new FileStream (fname, FileMode.Create);
+            PdfWriter writer = PdfWriter.GetInstance (pdf, PdfStream);
 
             // The page event reads the writer back from the parameters; both are set before Open
             // so that the first page already gets it.

@@ -10,13 +10,15 @@ namespace Xml2Pdf
 {
     /// <summary>
     /// Subclasses fill XmlFile and MyParameters, then call CreateDocument, add content, close the
-    /// document and call ShowPdf.
+    /// document and PdfStream, and call ShowPdf.
     /// </summary>
     public abstract class Generator
     {
         protected string XmlFile;
         protected string ImagesDir;
         protected DocumentParameters MyParameters = new DocumentParameters();
+        // The PDF file; closing the document flushes it but leaves it open.
+        protected Stream PdfStream;
         public abstract void CreatePdf(string pdfname);
 
         protected Document CreateDocument(string fname, XmlDocument doc)
@@ -30,7 +32,8 @@ namespace Xml2Pdf
             pdf.Header = hf;
             pdf.Footer = hf;
 
-            PdfWriter writer = PdfWriter.GetInstance(pdf, new FileStream(fname, FileMode.Create));
+            PdfStream = new FileStream(fname, FileMode.Create);
+            PdfWriter writer = PdfWriter.GetInstance(pdf, PdfStream);
             writer.PageEvent = new LR.Tools.Printing.PdfPageEventWatchdog(MyParameters);
             // The page event reads the writer back from MyParameters, so this must be set before
             // Open.

@@ -61,6 +61,8 @@ namespace Xml2Pdf.Tests
             string pdf = Path.Combine (Dir, "bd.pdf");
 
             new Bd2Pdf (xml).CreatePdf (pdf);
+            // The file is released, so the listing can be made again.
+            new Bd2Pdf (xml).CreatePdf (pdf);
 
             string text = String.Concat (Pages (pdf));
 
@@ -113,6 +115,7 @@ namespace Xml2Pdf.Tests
                                             + "<Fable Titre='Le Corbeau et le Renard'><Ligne>Maître Corbeau</Ligne></Fable></Fables>");
             string pdf = Path.Combine (Dir, "fables.pdf");
 
+            new Fables2Pdf (xml, Dir).CreatePdf (pdf);
             new Fables2Pdf (xml, Dir).CreatePdf (pdf);
 
             string[] pages = Pages (pdf);
