@@ -103,11 +103,6 @@ namespace Xml2Pdf
 
         void AddEntriesForGroup (iTextSharp.text.Document pdf, XmlDocument doc, string group)
             {
-            BaseFont bfHelvetica = BaseFont.CreateFont ("Helvetica", BaseFont.CP1252, false);
-
-            Font fLangs = new Font (bfHelvetica, 10, Font.NORMAL);
-            Font fTitle = new Font (bfHelvetica, 10, Font.BOLD, new BaseColor (0x00, 0x00, 0x80));
-
             AddGroupHeader (pdf, doc, group);
 
             // The group name goes straight into the XPath literal, so a name containing an

@@ -96,9 +96,7 @@ namespace Xml2Pdf
             Font fTitre = new Font (bfHelvetica, 14, Font.BOLD, new BaseColor (0x00, 0x00, 0x80));
             Font fRef   = new Font (bfHelvetica, 10, Font.ITALIC, new BaseColor (0x00, 0x00, 0x00));
 
-            string   dir = Path.GetDirectoryName (XmlFile);
             XmlDocument doc = XmlLib.LoadFile (XmlFile);
-            string   imgpath = ImagesDir;
 
             // Any Fable element anywhere in the file is taken, in document order; a file without
             // one yields a document with a single blank page.
@@ -122,7 +120,7 @@ namespace Xml2Pdf
                 p = new Paragraph (titre, fTitre);
                 pdf.Add (p);
 
-                AddImage (pdf, imgpath, livre, numéro);
+                AddImage (pdf, ImagesDir, livre, numéro);
 
                 // Each line starts with a newline and ten spaces, so every verse begins on its own
                 // indented line.
