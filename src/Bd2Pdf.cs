@@ -36,7 +36,7 @@ namespace Xml2Pdf
             // Forces the first page before any content.
             pdf.NewPage();
 
-            BaseFont f_helvetica = BaseFont.CreateFont("Helvetica", "Cp1252", false);
+            BaseFont f_helvetica = BaseFont.CreateFont("Helvetica", BaseFont.CP1252, false);
             Font font = new Font(f_helvetica, 10f, Font.NORMAL);
             Font collis = new Font(f_helvetica, 10f, Font.BOLD, new BaseColor(0, 0, 128));
 

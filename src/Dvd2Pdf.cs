@@ -134,9 +134,9 @@ namespace Xml2Pdf
             table.BorderWidth = 1;
             table.Cellpadding = 0;
             table.Cellspacing = 0;
-            table.DefaultCellBorder = 0;
+            table.DefaultCellBorder = Rectangle.NO_BORDER;
             table.DefaultHorizontalAlignment = Element.ALIGN_RIGHT;
-            table.Border = 0;
+            table.Border = Rectangle.NO_BORDER;
             table.Offset = 0;
             table.TableFitsPage = true;
             table.CellsFitPage = true;
@@ -233,13 +233,13 @@ namespace Xml2Pdf
             table.Padding = 0;
             table.Spacing = 0;
             table.BorderWidth = 0;
-            table.Border = 0;
+            table.Border = Rectangle.NO_BORDER;
             table.BorderColor = BaseColor.White;
             table.Cellpadding = 0;
             table.Cellspacing = 0;
             table.DefaultHorizontalAlignment = Element.ALIGN_LEFT;
             table.DefaultCellBorderWidth = 0;
-            table.DefaultCellBorder = 0;
+            table.DefaultCellBorder = Rectangle.NO_BORDER;
             table.Offset = 0;
             table.TableFitsPage = true;
             table.CellsFitPage = true;
