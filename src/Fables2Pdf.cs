@@ -70,10 +70,10 @@ namespace Xml2Pdf
 
             // The same two-space header and footer object serves both places; the text set in the
             // parameters is left to the page event handler.
-            HeaderFooter pagefooter = new HeaderFooter (new Phrase ("  "), new Phrase ("  "));
+            HeaderFooter headerfooter = new HeaderFooter (new Phrase ("  "), new Phrase ("  "));
 
-            pdf.Header = pagefooter;
-            pdf.Footer = pagefooter;
+            pdf.Header = headerfooter;
+            pdf.Footer = headerfooter;
 
             PdfStream = new FileStream (fname, FileMode.Create);
             PdfWriter writer = PdfWriter.GetInstance (pdf, PdfStream);
@@ -185,8 +185,8 @@ namespace Xml2Pdf
 
             // The image is placed at an absolute spot, right-aligned on the right margin and 20
             // points above the bottom margin, whatever text is on the page.
-            float x = MyParameters.PageArea.Width - MyParameters.MarginRight + 1;   // -. this is the right side
-            float y = MyParameters.MarginBottom + 20;                        //< -. this is the bottom side
+            float x = MyParameters.PageArea.Width - MyParameters.MarginRight + 1;   // the right side
+            float y = MyParameters.MarginBottom + 20;                        // the bottom side
 
             x -= width;
 
